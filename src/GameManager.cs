@@ -47,7 +47,9 @@ public class GameManager : MonoBehaviour
 
     public void LoadMenu()
     {
-        // Scene indexes follow build order: 0 is the menu and 3 is the ending scene.
+        // Scene indexes follow build order: 0 is the menu and 3 is the ending scene. Only
+        // ResumeGame set time running again, so leaving the pause menu does it too.
+        Time.timeScale = 1f;
         SceneManager.LoadScene(0);
     }
     public void LoadLastScene()

@@ -117,7 +117,11 @@ public abstract class HumanBase : MonoBehaviour, TargetInterface
         }
 
         // Must report the kill and leave the spawner list before Destroy so counts stay in step.
-        zoneController.HumanKill();
+        // A human the spawner made stands outside every zone and counts toward none.
+        if (zoneController != null)
+        {
+            zoneController.HumanKill();
+        }
         Spawner.spawner.RemoveAI(this);
         Destroy(gameObject);
 

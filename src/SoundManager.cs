@@ -62,11 +62,12 @@ public class SoundManager : MonoBehaviour
     }
     public void PlayFirstBG()
     {
-
+        firstBgMusic.Play();
     }
     public void PlaySecondBG()
     {
-
+        secondBgMusic.Play();
+        StartCoroutine(PlaySecond());
     }
 
     /// <summary>
