@@ -76,7 +76,7 @@ public class BasicHuman : HumanBase
             // wander around home.
             dest = patrolPos + Random.insideUnitCircle * sightRange;
         }
-        while (Physics.Raycast(transform.position, ((dest - (Vector2)transform.position).normalized), sightRange, ~maskToIgnore));
+        while (Physics2D.Raycast(transform.position, ((dest - (Vector2)transform.position).normalized), sightRange, ~maskToIgnore));
         Vector2 dir = dest - (Vector2) transform.position;
         // Upward movement takes priority, and sideways facing is used only when moving down or
         // level.

@@ -80,6 +80,9 @@ public class BasicSolider : HumanBase
                 case SoliderStatus.Approaching:
                     myBody.velocity = (soulPosition - (Vector2)transform.position).normalized * speed;
                     break;
+                case SoliderStatus.Engaging:
+                    myBody.velocity = Vector2.zero;
+                    break;
             }
         }
     }

@@ -45,6 +45,7 @@ public class ConeScript : MonoBehaviour
         if (lifeTimeRemain < 0)
         {
             Explode();
+            return;
         }
 
         RaycastHit2D hit;

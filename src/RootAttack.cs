@@ -16,13 +16,13 @@ public class RootAttack : MonoBehaviour
     }
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.tag == "Human")
+        if (active && collision.tag == "Human")
         {
             TargetInterface target = collision.transform.GetComponent<TargetInterface>();
             if (target != null)
             {
-                // Every human that touches the root is cocooned, then the root is pulled back, so
-                // one root hit catches at most one victim per contact.
+                // A human that touches the extending root is cocooned, then the root is pulled
+                // back, so one root attack catches at most one victim.
                 target.Cocoon();
                 SoulOfTheForrest.soulOfTheForrest.RetractRoot();
             }

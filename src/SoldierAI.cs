@@ -43,7 +43,8 @@ public class SoldierAI : HumanAI
         {
             Debug.Log(Vector2.Angle(transform.position, player));
             Debug.Log(transform.position.ToString() + " " + player.ToString());
-            Instantiate(bullet, transform.position, Quaternion.Euler(0, Vector2.Angle(transform.position, player) * Mathf.Rad2Deg, 0));
+            // The bullet travels along its right axis, so it is turned toward the player.
+            Instantiate(bullet, transform.position, Quaternion.identity).transform.right = player - (Vector2)transform.position;
             shotCDRemain = shotCD;
         }
 

@@ -128,6 +128,8 @@ public class JobTests : GameTest
         float start = soldier.position.x;
         Play("wait 1");
         Assert.True(soldier.position.x < start - 0.5f);
+        Play("wait 1.5");
+        Assert.Equal(Vector2.zero, soldier.GetComponent<Rigidbody2D>().velocity);
         SpriteRenderer sprite = Program.Host().GetComponent<SpriteRenderer>();
         for (int i = 0; i < 200 && sprite.color.a == 1; i++) Play("wait 0.05");
         Assert.True(Part<AudioSource>("shoot").isPlaying);
@@ -173,6 +175,14 @@ public class JobTests : GameTest
         Part<BasicHuman>("Z1Civilian3").Cocoon();
         Play("wait 0.1");
         Assert.Equal(2.5f, body.velocity.magnitude, 3);
+        Vector2 obstacle = home + new Vector2(0, 0.7f);
+        Find("BasicBlocade").transform.position = obstacle;
+        civilian.transform.position = home;
+        for (int i = 0; i < 50; i++)
+        {
+            civilian.Panic(home);
+            Assert.True(Vector2.Distance((Vector2)Field(civilian, "dest"), obstacle) > 0.5f);
+        }
     }
 
     [Fact]
@@ -304,7 +314,13 @@ public class JobTests : GameTest
         wanderer.Charm();
         Play("wait 4");
         Assert.True(Vector2.Distance(wanderer.transform.position, Soul.GetPosition()) < 0.3f);
-        Assert.NotNull(Find("Bullet(Clone)"));
+        GameObject bullet = null;
+        for (int i = 0; i < 100 && bullet == null; i++)
+        {
+            Play("wait 0.02");
+            bullet = Find("Bullet(Clone)");
+        }
+        Assert.True(Vector2.Dot(bullet.transform.right, (Soul.GetPosition() - (Vector2)bullet.transform.position).normalized) > 0.99f);
         Vector2 at = wanderer.transform.position;
         Play("send HumanAI Cocoon\nwait 0.02");
         Assert.Null(Find("HumanAI"));

@@ -82,6 +82,11 @@ namespace UnityEngine
             return hit;
         }
 
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            return Linecast(origin, origin + direction.normalized * distance, layerMask);
+        }
+
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
         {
             return Colliders(layerMask).Where(c => Distance(c, point) <= radius + c.radius).ToArray<Collider2D>();
