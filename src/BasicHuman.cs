@@ -60,7 +60,7 @@ public class BasicHuman : HumanBase
             }
         }
         if (!resting)
-            myBody.velocity = (dest - (Vector2)transform.position).normalized * ((int)state == (int)HumanState.Iddle ? speed : runSpeed);
+            myBody.velocity = (dest - (Vector2)transform.position).normalized * (state == HumanState.Iddle ? speed : runSpeed);
         else
             myBody.velocity = Vector2.zero;
         // Lower y draws in front: y 2.3 gives order -2 and y -1.5 gives order 2.

@@ -217,10 +217,7 @@ public class SoulOfTheForrest : MonoBehaviour
 
         if (Input.GetKeyDown(throwCone) && throwCDRemain <= 0)
         {
-            GameObject go = Instantiate(Cone, transform.position, Quaternion.identity);
-            ConeScript cs = go.GetComponent<ConeScript>();
-
-            cs.ThrowMe(GetNewMouseDirection());
+            Instantiate(Cone, transform.position, Quaternion.identity).GetComponent<ConeScript>().ThrowMe(GetNewMouseDirection());
 
             throwCDRemain = throwBaseCd;
         }
@@ -235,7 +232,7 @@ public class SoulOfTheForrest : MonoBehaviour
         if (Input.GetKeyDown(rootEruption) && rootEruptionCDRemain <= 0)
         {
             SoundManager.instance.PlayRootFromBellow();
-            Instantiate(rootEruptionPrefab, (Vector3)(Vector2)cam.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity);
+            Instantiate(rootEruptionPrefab, (Vector2)cam.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity);
 
             rootEruptionCDRemain = rootEruptionBaseCd;
         }

@@ -51,7 +51,7 @@ public class ZoneController : MonoBehaviour
     {
         // Ratio of humans left to the starting count: 3 left of 12 gives 0.25. With no children
         // this divides 0 by 0.
-        return (float)humanCount / (float)humanCountMax;
+        return (float)humanCount / humanCountMax;
     }
     public Transform GetNextNav()
     {
