@@ -16,12 +16,12 @@ public class BasicPoliceman : HumanBase
     // Update is called once per frame
     void Update()
     {
-        // This is a vector toward the soul, not a position, and its length is the distance.
-        Vector2 soulPosition = soulOfTheForrest.GetPosition() - (Vector2)transform.position;
-        if(soulPosition.y > 0)
+        // Its length is the distance to the soul.
+        Vector2 toSoul = soulOfTheForrest.GetPosition() - (Vector2)transform.position;
+        if(toSoul.y > 0)
         {
             AnimationState = Animation.WalkUp;
-        }else if(soulPosition.x > 0)
+        }else if(toSoul.x > 0)
         {
             AnimationState = Animation.WalkRight;
         }
@@ -31,10 +31,10 @@ public class BasicPoliceman : HumanBase
         }
         // The policeman closes in until within blockDistance and then attacks. While charmed he
         // keeps walking and never attacks.
-        if (soulPosition.magnitude >= blockDistance || soulOfTheForrest.charmed)
+        if (toSoul.magnitude >= blockDistance || soulOfTheForrest.charmed)
         {
             animatior.SetBool("Attack", false);
-            myBody.velocity = soulPosition.normalized * speed;
+            myBody.velocity = toSoul.normalized * speed;
             particles.SetActive(true);
         }
         else
@@ -59,9 +59,9 @@ public class BasicPoliceman : HumanBase
         SoulOfTheForrest.soulOfTheForrest.ChangeTarget(cocoon, false);
         // Nearby HumanAI components panic away from this spot within panicsightRange.
         Physics2D.OverlapCircleAll(transform.position, panicsightRange).ToList().ForEach(x => {
-            HumanAI component = x.GetComponent<HumanAI>();
-            if(component)
-                component.Panic(transform.position);
+            HumanAI humanAI = x.GetComponent<HumanAI>();
+            if(humanAI)
+                humanAI.Panic(transform.position);
         });
         if (female)
         {

@@ -133,9 +133,9 @@ public class BasicSolider : HumanBase
         Cocoon cocoon = Instantiate(this.cocoon, transform.position, Quaternion.identity).GetComponent<Cocoon>();
         SoulOfTheForrest.soulOfTheForrest.ChangeTarget(cocoon, false);
         Physics2D.OverlapCircleAll(transform.position, panicsightRange).ToList().ForEach(x => {
-            HumanAI component = x.GetComponent<HumanAI>();
-            if (component)
-                component.Panic(transform.position);
+            HumanAI humanAI = x.GetComponent<HumanAI>();
+            if (humanAI)
+                humanAI.Panic(transform.position);
         });
         if (female)
         {

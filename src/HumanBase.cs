@@ -100,10 +100,10 @@ public abstract class HumanBase : MonoBehaviour, TargetInterface
         // Includes this object's own collider, so it panics itself before being destroyed.
         Physics2D.OverlapCircleAll(transform.position, panicsightRange).ToList().ForEach(x =>
         {
-            TargetInterface TI = x.GetComponent<TargetInterface>();
-            if (TI != null)
+            TargetInterface target = x.GetComponent<TargetInterface>();
+            if (target != null)
             {
-                TI.Panic(transform.position);
+                target.Panic(transform.position);
             }
         });
 

@@ -35,12 +35,12 @@ public class ScreenShake : MonoBehaviour
 
     public IEnumerator Shake(float duration, float magnitude)
     {
-        Vector3 orignalPosition = transform.position;
+        Vector3 originalPosition = transform.position;
         float elapsed = 0.0f;
         while (elapsed < duration)
         {
-            float x = orignalPosition.x + Random.Range(-1f, 1f) * magnitude;
-            float y = orignalPosition.y + Random.Range(-1f, 1f) * magnitude;
+            float x = originalPosition.x + Random.Range(-1f, 1f) * magnitude;
+            float y = originalPosition.y + Random.Range(-1f, 1f) * magnitude;
 
             // z is forced to -10 during the shake, but the captured z is restored at the end.
             transform.position = new Vector3(x, y, -10f);
@@ -51,6 +51,6 @@ public class ScreenShake : MonoBehaviour
             yield return 0;
         }
 
-        transform.position = orignalPosition;
+        transform.position = originalPosition;
     }
 }
