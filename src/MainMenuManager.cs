@@ -5,7 +5,7 @@ public class MainMenuManager : MonoBehaviour
 {
     public void LoadGame()
     {
-        // Build index 1 is the first game scene.
+        // Build index 1 is the intro video, which then loads the game scene.
         SceneManager.LoadScene(1);
     }
     public void QuitGame()

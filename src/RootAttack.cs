@@ -10,8 +10,7 @@ public class RootAttack : MonoBehaviour
     public void Activate(bool state)
     {
         active = state;
-        // activateTime is set here but never read in the shown code; only the active flag matters
-        // to callers.
+        // activateTime is set here but never read; only the active flag matters to callers.
         activateTime = Time.time + activateOffset;
     }
     private void OnTriggerEnter2D(Collider2D collision)
